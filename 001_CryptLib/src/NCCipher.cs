@@ -82,7 +82,7 @@ namespace CryptLib
         void loadCert(string strEnc, string strCertPw, bool isValidCheck);
     }
 
-    public class NCCipher
+    public class NCCipher : IManagedInterface
     {
         private string createOtpUrl = "";
         private string loginFirstUrl = "";
@@ -696,6 +696,26 @@ namespace CryptLib
             {
                 return retKey;
             }
+        }
+
+        public string RsaEncrypt(string pripath, string plainText, string password)
+        {
+            return new RSACryptLib(pripath, password).RSAEncryptProvider(plainText);
+        }
+
+        public string RsaDecrypt(string pripath, string plainText, string password)
+        {
+            return new RSACryptLib(pripath, password).RSADecryptProvider(plainText);
+        }
+
+        public string getSessionId()
+        {
+            return strSessionId;
+        }
+
+        public void setPrivateCryptMode(bool mode)
+        {
+            privateCryptMode = mode;
         }
 
         public string SHA256(string text)
