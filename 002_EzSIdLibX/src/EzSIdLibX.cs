@@ -143,6 +143,15 @@ namespace EzSIdLibX
     }
 
     /// <summary>
+    /// The coclass interface: "new EzSIdLibF()" creates EzSIdLibFClass through COM and hands back
+    /// both the control's methods and its events.
+    /// </summary>
+    [Guid("B37B86A0-00E2-4C0E-BF37-1BB37D6E2C85"), CoClass(typeof(EzSIdLibFClass)), ComImport]
+    public interface EzSIdLibF : IEzSIdLibF, IEzSIdLibFEvents_Event
+    {
+    }
+
+    /// <summary>
     /// ComImport with this Guid creates the component by its class id through COM. The type library
     /// flags mark it as creatable and as a control.
     /// </summary>
@@ -238,5 +247,15 @@ namespace EzSIdLibX
         public virtual extern int AlridexTwainIdFeedBuf();
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x105)]
         public virtual extern int AlridexOnlyIdFeedDlg(int nScnId);
+        public virtual extern event IEzSIdLibFEvents_OnActivateEventHandler OnActivate;
+        public virtual extern event IEzSIdLibFEvents_OnClickEventHandler OnClick;
+        public virtual extern event IEzSIdLibFEvents_OnCreateEventHandler OnCreate;
+        public virtual extern event IEzSIdLibFEvents_OnDblClickEventHandler OnDblClick;
+        public virtual extern event IEzSIdLibFEvents_OnDestroyEventHandler OnDestroy;
+        public virtual extern event IEzSIdLibFEvents_OnDeactivateEventHandler OnDeactivate;
+        public virtual extern event IEzSIdLibFEvents_OnKeyPressEventHandler OnKeyPress;
+        public virtual extern event IEzSIdLibFEvents_OnMouseEnterEventHandler OnMouseEnter;
+        public virtual extern event IEzSIdLibFEvents_OnMouseLeaveEventHandler OnMouseLeave;
+        public virtual extern event IEzSIdLibFEvents_OnPaintEventHandler OnPaint;
     }
 }

@@ -1,6 +1,8 @@
 namespace EzSIdLibX {
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
+    using System.Runtime.InteropServices.ComTypes;
+    using System.Collections.Generic;
     using System;
 
     /// <summary>
@@ -97,6 +99,171 @@ namespace EzSIdLibX {
 
     [ComVisible(false)]
     public delegate void IEzSIdLibFEvents_OnPaintEventHandler();
+
+    /// <summary>
+    /// The managed face of the event source: the runtime routes adding and removing a handler to the
+    /// event provider named here, which it creates with the control's runtime callable wrapper.
+    /// </summary>
+    [ComEventInterface(typeof(IEzSIdLibFEvents), typeof(IEzSIdLibFEvents_EventProvider))]
+    [TypeLibType(16)]
+    [ComVisible(false)]
+    public interface IEzSIdLibFEvents_Event {
+        event IEzSIdLibFEvents_OnActivateEventHandler OnActivate;
+
+        event IEzSIdLibFEvents_OnClickEventHandler OnClick;
+
+        event IEzSIdLibFEvents_OnCreateEventHandler OnCreate;
+
+        event IEzSIdLibFEvents_OnDblClickEventHandler OnDblClick;
+
+        event IEzSIdLibFEvents_OnDestroyEventHandler OnDestroy;
+
+        event IEzSIdLibFEvents_OnDeactivateEventHandler OnDeactivate;
+
+        event IEzSIdLibFEvents_OnKeyPressEventHandler OnKeyPress;
+
+        event IEzSIdLibFEvents_OnMouseEnterEventHandler OnMouseEnter;
+
+        event IEzSIdLibFEvents_OnMouseLeaveEventHandler OnMouseLeave;
+
+        event IEzSIdLibFEvents_OnPaintEventHandler OnPaint;
+    }
+
+    /// <summary>
+    /// Advises one sink on the control's IEzSIdLibFEvents connection point for each handler added,
+    /// and unadvises it when that handler is removed.
+    /// </summary>
+    [ClassInterface(ClassInterfaceType.None)]
+    internal sealed class IEzSIdLibFEvents_EventProvider : IEzSIdLibFEvents_Event {
+        private readonly IConnectionPoint connectionPoint;
+        private readonly List<IEzSIdLibFEvents_SinkHelper> sinks = new List<IEzSIdLibFEvents_SinkHelper>();
+
+        public IEzSIdLibFEvents_EventProvider(object source) {
+            Guid iid = typeof(IEzSIdLibFEvents).GUID;
+            ((IConnectionPointContainer)source).FindConnectionPoint(ref iid, out connectionPoint);
+        }
+
+        private void Add(Delegate handler) {
+            lock (sinks) {
+                IEzSIdLibFEvents_SinkHelper sink = new IEzSIdLibFEvents_SinkHelper(handler);
+                connectionPoint.Advise(sink, out sink.Cookie);
+                sinks.Add(sink);
+            }
+        }
+
+        private void Remove(Delegate handler) {
+            lock (sinks) {
+                IEzSIdLibFEvents_SinkHelper sink = sinks.Find(s => s.Handler == handler);
+                if (sink != null) {
+                    connectionPoint.Unadvise(sink.Cookie);
+                    sinks.Remove(sink);
+                }
+            }
+        }
+
+        public event IEzSIdLibFEvents_OnActivateEventHandler OnActivate {
+            add { Add(value); }
+            remove { Remove(value); }
+        }
+
+        public event IEzSIdLibFEvents_OnClickEventHandler OnClick {
+            add { Add(value); }
+            remove { Remove(value); }
+        }
+
+        public event IEzSIdLibFEvents_OnCreateEventHandler OnCreate {
+            add { Add(value); }
+            remove { Remove(value); }
+        }
+
+        public event IEzSIdLibFEvents_OnDblClickEventHandler OnDblClick {
+            add { Add(value); }
+            remove { Remove(value); }
+        }
+
+        public event IEzSIdLibFEvents_OnDestroyEventHandler OnDestroy {
+            add { Add(value); }
+            remove { Remove(value); }
+        }
+
+        public event IEzSIdLibFEvents_OnDeactivateEventHandler OnDeactivate {
+            add { Add(value); }
+            remove { Remove(value); }
+        }
+
+        public event IEzSIdLibFEvents_OnKeyPressEventHandler OnKeyPress {
+            add { Add(value); }
+            remove { Remove(value); }
+        }
+
+        public event IEzSIdLibFEvents_OnMouseEnterEventHandler OnMouseEnter {
+            add { Add(value); }
+            remove { Remove(value); }
+        }
+
+        public event IEzSIdLibFEvents_OnMouseLeaveEventHandler OnMouseLeave {
+            add { Add(value); }
+            remove { Remove(value); }
+        }
+
+        public event IEzSIdLibFEvents_OnPaintEventHandler OnPaint {
+            add { Add(value); }
+            remove { Remove(value); }
+        }
+    }
+
+    /// <summary>
+    /// The sink the control calls: each event method calls the one handler this sink was made for.
+    /// </summary>
+    [ClassInterface(ClassInterfaceType.None)]
+    internal sealed class IEzSIdLibFEvents_SinkHelper : IEzSIdLibFEvents {
+        public readonly Delegate Handler;
+        public int Cookie;
+
+        public IEzSIdLibFEvents_SinkHelper(Delegate handler) {
+            Handler = handler;
+        }
+
+        public void OnActivate() {
+            (Handler as IEzSIdLibFEvents_OnActivateEventHandler)?.Invoke();
+        }
+
+        public void OnClick() {
+            (Handler as IEzSIdLibFEvents_OnClickEventHandler)?.Invoke();
+        }
+
+        public void OnCreate() {
+            (Handler as IEzSIdLibFEvents_OnCreateEventHandler)?.Invoke();
+        }
+
+        public void OnDblClick() {
+            (Handler as IEzSIdLibFEvents_OnDblClickEventHandler)?.Invoke();
+        }
+
+        public void OnDestroy() {
+            (Handler as IEzSIdLibFEvents_OnDestroyEventHandler)?.Invoke();
+        }
+
+        public void OnDeactivate() {
+            (Handler as IEzSIdLibFEvents_OnDeactivateEventHandler)?.Invoke();
+        }
+
+        public void OnKeyPress(ref short Key) {
+            (Handler as IEzSIdLibFEvents_OnKeyPressEventHandler)?.Invoke(ref Key);
+        }
+
+        public void OnMouseEnter() {
+            (Handler as IEzSIdLibFEvents_OnMouseEnterEventHandler)?.Invoke();
+        }
+
+        public void OnMouseLeave() {
+            (Handler as IEzSIdLibFEvents_OnMouseLeaveEventHandler)?.Invoke();
+        }
+
+        public void OnPaint() {
+            (Handler as IEzSIdLibFEvents_OnPaintEventHandler)?.Invoke();
+        }
+    }
 
     /// <summary>
     /// Enum values cross the interop boundary as plain integers, so the numbers must not change
