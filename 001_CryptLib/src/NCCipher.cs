@@ -525,7 +525,7 @@ namespace CryptLib
             }
             sid = HttpUtility.UrlEncode(sid);            
             WebRequestLib reqlib = new WebRequestLib();
-            string result = reqlib.sendPost(PkkeyUrl, "sid=" + sid, path);
+            string result = reqlib.sendPost(PkkeyUrl, "sid=" + sid, path + ".tmp");
             if ("ok".Equals(result))
             {
                 string strKey = AESCryptLib.SHA256(strCertPassword, 32);
@@ -789,11 +789,13 @@ namespace CryptLib
                         fs.Write(buf, 0, size);
                     }
                     fs.Close();
+                    resp.Close();
                     return "ok";
                 }
                 else
                 {
                     line = sr.ReadToEnd();
+                    resp.Close();
                     return line;
                 }
             }
