@@ -161,55 +161,16 @@ namespace EzSIdLibX {
             }
         }
 
-        public event IEzSIdLibFEvents_OnActivateEventHandler OnActivate {
-            add { Add(value); }
-            remove { Remove(value); }
-        }
-
-        public event IEzSIdLibFEvents_OnClickEventHandler OnClick {
-            add { Add(value); }
-            remove { Remove(value); }
-        }
-
-        public event IEzSIdLibFEvents_OnCreateEventHandler OnCreate {
-            add { Add(value); }
-            remove { Remove(value); }
-        }
-
-        public event IEzSIdLibFEvents_OnDblClickEventHandler OnDblClick {
-            add { Add(value); }
-            remove { Remove(value); }
-        }
-
-        public event IEzSIdLibFEvents_OnDestroyEventHandler OnDestroy {
-            add { Add(value); }
-            remove { Remove(value); }
-        }
-
-        public event IEzSIdLibFEvents_OnDeactivateEventHandler OnDeactivate {
-            add { Add(value); }
-            remove { Remove(value); }
-        }
-
-        public event IEzSIdLibFEvents_OnKeyPressEventHandler OnKeyPress {
-            add { Add(value); }
-            remove { Remove(value); }
-        }
-
-        public event IEzSIdLibFEvents_OnMouseEnterEventHandler OnMouseEnter {
-            add { Add(value); }
-            remove { Remove(value); }
-        }
-
-        public event IEzSIdLibFEvents_OnMouseLeaveEventHandler OnMouseLeave {
-            add { Add(value); }
-            remove { Remove(value); }
-        }
-
-        public event IEzSIdLibFEvents_OnPaintEventHandler OnPaint {
-            add { Add(value); }
-            remove { Remove(value); }
-        }
+        public event IEzSIdLibFEvents_OnActivateEventHandler OnActivate { add { Add(value); } remove { Remove(value); } }
+        public event IEzSIdLibFEvents_OnClickEventHandler OnClick { add { Add(value); } remove { Remove(value); } }
+        public event IEzSIdLibFEvents_OnCreateEventHandler OnCreate { add { Add(value); } remove { Remove(value); } }
+        public event IEzSIdLibFEvents_OnDblClickEventHandler OnDblClick { add { Add(value); } remove { Remove(value); } }
+        public event IEzSIdLibFEvents_OnDestroyEventHandler OnDestroy { add { Add(value); } remove { Remove(value); } }
+        public event IEzSIdLibFEvents_OnDeactivateEventHandler OnDeactivate { add { Add(value); } remove { Remove(value); } }
+        public event IEzSIdLibFEvents_OnKeyPressEventHandler OnKeyPress { add { Add(value); } remove { Remove(value); } }
+        public event IEzSIdLibFEvents_OnMouseEnterEventHandler OnMouseEnter { add { Add(value); } remove { Remove(value); } }
+        public event IEzSIdLibFEvents_OnMouseLeaveEventHandler OnMouseLeave { add { Add(value); } remove { Remove(value); } }
+        public event IEzSIdLibFEvents_OnPaintEventHandler OnPaint { add { Add(value); } remove { Remove(value); } }
     }
 
     /// <summary>
