@@ -69,17 +69,17 @@ namespace CryptLib
 
         public bool encryptFile(string inFilePath, string outFilePath, string key, string iv)
         {
-            return cryptFile(inFilePath, outFilePath, key, iv, true, "", 0);
+            return cryptFile(inFilePath, outFilePath, key, iv, true, "", false);
         }
 
         public bool decryptFile(string inFilePath, string outFilePath, string key, string iv)
         {
-            return cryptFile(inFilePath, outFilePath, key, iv, false, "", 0);
+            return cryptFile(inFilePath, outFilePath, key, iv, false, "", false);
         }
 
         public bool encryptFileMix(string inFilePath, string outFilePath, string key, string iv, int keyNum, int ivIndex)
         {
-            return cryptFile(inFilePath, outFilePath, key, iv, true, keyNum + ":" + ivIndex + "\n", 0);
+            return cryptFile(inFilePath, outFilePath, key, iv, true, keyNum + ":" + ivIndex + "\n", false);
         }
 
         public string[] getFileKeyIv(string inFilePath)
@@ -89,23 +89,19 @@ namespace CryptLib
 
         public bool decryptFileMix(string inFilePath, string outFilePath, string key, string iv)
         {
-            try
-            {
-                int headerLength = File.ReadLines(inFilePath).First().Length + 1;
-                return cryptFile(inFilePath, outFilePath, key, iv, false, "", headerLength);
-            }
-            catch (Exception)
-            {
-                return false;
-            }
+            return cryptFile(inFilePath, outFilePath, key, iv, false, "", true);
         }
 
-        // header is written in front of the result; skip bytes of the input are left out
-        private bool cryptFile(string inFilePath, string outFilePath, string key, string iv, bool isEncrypt, string header, int skip)
+        // header is written in front of the result; with skipHeader the input's header line is left out
+        private bool cryptFile(string inFilePath, string outFilePath, string key, string iv, bool isEncrypt, string header, bool skipHeader)
         {
             try
             {
-                byte[] data = File.ReadAllBytes(inFilePath).Skip(skip).ToArray();
+                byte[] data = File.ReadAllBytes(inFilePath);
+                if (skipHeader)
+                {
+                    data = data.Skip(Array.IndexOf(data, (byte)'\n') + 1).ToArray();
+                }
                 byte[] result = crypt(data, key, iv, isEncrypt);
                 File.WriteAllBytes(outFilePath, Encoding.ASCII.GetBytes(header).Concat(result).ToArray());
                 return true;
