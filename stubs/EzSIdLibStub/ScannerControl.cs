@@ -161,14 +161,26 @@ namespace EzSIdLibStub
 
         public uint AlridexResultSize(int nType) { return image == null ? 0 : (uint)image.Length; }
 
-        public int AlridexSaveImg(int hMemory, uint dwSize, string szSaveFile)
+        // The first dwSize bytes of the image behind hMemory, or null with the reason in LastErrMsg.
+        private byte[] HandleBytes(int hMemory, uint dwSize)
         {
             byte[] data;
             if (!handles.TryGetValue(hMemory, out data) || dwSize > data.Length)
             {
-                return Fail("Unknown image handle " + hMemory + " or size " + dwSize + ".");
+                Fail("Unknown image handle " + hMemory + " or size " + dwSize + ".");
+                return null;
             }
-            File.WriteAllBytes(szSaveFile, data.Take((int)dwSize).ToArray());
+            return data.Take((int)dwSize).ToArray();
+        }
+
+        public int AlridexSaveImg(int hMemory, uint dwSize, string szSaveFile)
+        {
+            byte[] data = HandleBytes(hMemory, dwSize);
+            if (data == null)
+            {
+                return FAIL;
+            }
+            File.WriteAllBytes(szSaveFile, data);
             return OK;
         }
 
@@ -179,12 +191,12 @@ namespace EzSIdLibStub
 
         public int AlridexImgViewLoad(int hMemory, uint dwSize, int nLeft, int nTop, int nRight, int nBottom)
         {
-            byte[] data;
-            if (!handles.TryGetValue(hMemory, out data) || dwSize > data.Length)
+            byte[] data = HandleBytes(hMemory, dwSize);
+            if (data == null)
             {
-                return Fail("Unknown image handle " + hMemory + " or size " + dwSize + ".");
+                return FAIL;
             }
-            viewImage = data.Take((int)dwSize).ToArray();
+            viewImage = data;
             viewRect = new[] { nLeft, nTop, nRight, nBottom };
             return OK;
         }
