@@ -34,6 +34,8 @@ public class CryptLibTests
         string enc = cipher.Aes256MixEnc("mixed text");
         Assert.StartsWith("7:0:", enc);
         Assert.Equal("mixed text", cipher.Aes256MixDec(enc));
+        cipher.loadCert(cipher.Aes256PwEnc("ABCDEFGHIJKLMNOPQRSTUVWXYZ012345;7,iv-four;4,iv-nine;9", "certpw"), "certpw", false);
+        Assert.Equal("mixed text", cipher.Aes256MixDec(cipher.Aes256MixEnc("mixed text")));
 
         Assert.True(cipher.Aes256FileEnc(file, file + ".enc"));
         Assert.True(cipher.Aes256FileDec(file + ".enc", file + ".dec"));

@@ -77,6 +77,10 @@ public class KeyServerTests : IDisposable
         string keys = cipher.getAESKey(cipher.getSessionId(), "CR");
         Assert.StartsWith("[061]", Assert.Throws<Exception>(() => Client().loadCert(keys, "cert-pw", true)).Message);
         Assert.StartsWith("[071]", Assert.Throws<Exception>(() => cipher.getAESKey("nosession", "CR")).Message);
+        string wrongKeys = cipher.Aes256PwEnc("ABCDEFGHIJKLMNOPQRSTUVWXYZ012345;0,IV0IV0IV0IV0IV0I;0,IV1IV1IV1IV1IV1I;1", "cert-pw");
+        string message = Assert.Throws<Exception>(() => cipher.loadCert(wrongKeys, "cert-pw", true)).Message;
+        Assert.StartsWith("[062]", message);
+        Assert.DoesNotContain("ABCDEFGHIJKLMNOPQRSTUVWXYZ012345", message);
     }
 
     [Fact]

@@ -242,10 +242,11 @@ namespace CryptLib
             }
             else
             {
-                if ((strKey != null) && !("".Equals(strKey)) && strKeyNum.Equals(keyIndex) && (ivVal != null) && (ivVal.Length != 0))
+                string localIv = (ivVal == null) ? null : ivVal.FirstOrDefault(v => v.EndsWith(";" + ivIndex));
+                if ((strKey != null) && !("".Equals(strKey)) && strKeyNum.Equals(keyIndex) && (localIv != null))
                 {
                     retKey[0] = strKey;
-                    retKey[1] = ivVal[Convert.ToInt32(ivIndex)];
+                    retKey[1] = localIv.Split(';')[0];
 
                     return retKey;
                 }
@@ -365,7 +366,7 @@ namespace CryptLib
                     {
                         if (!(strSecKey.Equals(keyNiv[0])))
                         {
-                            throw new Exception("[062]Invalid secure key ( " + strSecKey + " : " + keyNiv[0] + " )");
+                            throw new Exception("[062]Invalid secure key");
                         }
                     }
                     else
@@ -387,7 +388,7 @@ namespace CryptLib
             {
                 if (!(strSecKey.Equals(keyNiv[0])))
                 {
-                    throw new Exception("[062] Invalid secure key ( " + strSecKey + " : " + keyNiv[0] + " )");
+                    throw new Exception("[062] Invalid secure key");
                 }
                 if (!(strIv.Equals(keyNiv[1])))
                 {
