@@ -105,7 +105,7 @@ namespace CryptLib
         private string strKeyNum = "";
         public bool privateCryptMode = false;
         private AESCryptLib _crypt;
-        public static string[] ivVal;
+        public string[] ivVal;
         public string Aes256PwEnc(string plainText, string passwd)
         {
             if (_crypt == null)
@@ -411,7 +411,7 @@ namespace CryptLib
                 }
                 else
                 {
-                    int ivIndexVal = rd.Next(ivVal.Length - 1);
+                    int ivIndexVal = rd.Next(ivVal.Length);
                     return (string)ivVal[ivIndexVal];
                 }
             }
@@ -466,6 +466,7 @@ namespace CryptLib
         }
         public string createCert(string userId, string encPasword, string encCertPassword)
         {
+            userId = HttpUtility.UrlEncode(userId);
             encPasword = HttpUtility.UrlEncode(encPasword);            
             encCertPassword = HttpUtility.UrlEncode(encCertPassword);
             WebRequestLib reqlib = new WebRequestLib();
@@ -648,7 +649,7 @@ namespace CryptLib
             }
             else
             {
-                return retKey;
+                throw new Exception("[071] Invalid AESKey : " + String.Join(";", result));
             }
 
         }
