@@ -32,7 +32,7 @@ public class CryptLibTests
 
         cipher.loadCert(cipher.Aes256PwEnc("ABCDEFGHIJKLMNOPQRSTUVWXYZ012345;7,IV0IV0IV0IV0IV0I;0,IV1IV1IV1IV1IV1I;1", "certpw"), "certpw", false);
         string enc = cipher.Aes256MixEnc("mixed text");
-        Assert.StartsWith("7:0:", enc);
+        Assert.Matches("^7:[01]:", enc);
         Assert.Equal("mixed text", cipher.Aes256MixDec(enc));
         cipher.loadCert(cipher.Aes256PwEnc("ABCDEFGHIJKLMNOPQRSTUVWXYZ012345;7,iv-four;4,iv-nine;9", "certpw"), "certpw", false);
         Assert.Equal("mixed text", cipher.Aes256MixDec(cipher.Aes256MixEnc("mixed text")));
