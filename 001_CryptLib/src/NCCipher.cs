@@ -200,13 +200,12 @@ namespace CryptLib
             {
                 _crypt = new AESCryptLib();
             }
-            string strSecretKey = strKey;
 
             string[] idxIv = getIvVal().Split(';');
             string strIvVal = idxIv[0];
             string strIvIndex = idxIv[1];
 
-            return _crypt.encryptFileMix(inFilePath, outFilePath, strSecretKey, strIvVal, Convert.ToInt32(strKeyNum), Convert.ToInt32(strIvIndex));
+            return _crypt.encryptFileMix(inFilePath, outFilePath, strKey, strIvVal, Convert.ToInt32(strKeyNum), Convert.ToInt32(strIvIndex));
         }
 
         public bool Aes256MixFileDec(string inFilePath, string outFilePath)
@@ -235,7 +234,7 @@ namespace CryptLib
             string keyIndex = KeyIv[0];
             string ivIndex = KeyIv[1];
 
-            string[] keyniv = null;
+            string[] keyniv;
             if (privateCryptMode)
             {
                 keyniv = getPkIndexKey(strSessionId, keyIndex, ivIndex);
@@ -252,11 +251,8 @@ namespace CryptLib
                 }
                 keyniv = getIndexKey(strSessionId, keyIndex, ivIndex);
             }
-            string decKey = keyniv[0];
-            string decIv = keyniv[1];
-
-            retKey[0] = decKey;
-            retKey[1] = decIv;
+            retKey[0] = keyniv[0];
+            retKey[1] = keyniv[1];
             return retKey;
         }
 
@@ -272,7 +268,7 @@ namespace CryptLib
             string keyIndex = KeyIv[0];
             string ivIndex = KeyIv[1];
 
-            string[] keyniv = null;
+            string[] keyniv;
             if (privateCryptMode)
             {
                 keyniv = getPkIndexKey(strSessionId, keyIndex, ivIndex);
@@ -281,11 +277,8 @@ namespace CryptLib
             {
                 keyniv = getIndexKey(strSessionId, keyIndex, ivIndex);
             }
-            string decKey = keyniv[0];
-            string decIv = keyniv[1];
-
-            retKey[0] = decKey;
-            retKey[1] = decIv;
+            retKey[0] = keyniv[0];
+            retKey[1] = keyniv[1];
             return retKey;
         }
 
@@ -323,7 +316,6 @@ namespace CryptLib
                     tmpArr = keys[i].Split(';');
                     strKey = tmpArr[0];
                     strKeyNum = tmpArr[1];
-                    strCertPassword = strCertPw;
                 }
                 else
                 {
@@ -412,7 +404,7 @@ namespace CryptLib
                 else
                 {
                     int ivIndexVal = rd.Next(ivVal.Length);
-                    return (string)ivVal[ivIndexVal];
+                    return ivVal[ivIndexVal];
                 }
             }
         }
@@ -496,7 +488,7 @@ namespace CryptLib
         {
             userId = HttpUtility.UrlEncode(userId);             
             password = HttpUtility.UrlEncode(password);
-            WebRequestLib reqlib = new WebRequestLib();;
+            WebRequestLib reqlib = new WebRequestLib();
             string result = reqlib.sendPost(loginCertUrl, "userId=" + userId + "&password=" + password, "");
             string[] temp = result.Split(';');
             if (temp.Length == 2)
@@ -585,9 +577,7 @@ namespace CryptLib
                         strKey = tmpArr[0];
                         strKeyNum = tmpArr[1];
                         RSACryptLib rsaAlg = new RSACryptLib(privateKeyPath, strCertPassword);
-                        string decKey = rsaAlg.RSADecryptProvider(strKey);
-                        strKey = decKey;
-                        strKeyNum = tmpArr[1];
+                        strKey = rsaAlg.RSADecryptProvider(strKey);
                     }
                     else
                     {
@@ -742,8 +732,7 @@ namespace CryptLib
         public string RSAEncryptProvider(string getValue)
         {
             System.Security.Cryptography.RSACryptoServiceProvider rsaEncryptor = (System.Security.Cryptography.RSACryptoServiceProvider)cert.PublicKey.Key;
-            byte[] byteValue = new System.Text.UTF8Encoding
-                ().GetBytes(getValue);
+            byte[] byteValue = new UTF8Encoding().GetBytes(getValue);
             return Convert.ToBase64String(rsaEncryptor.Encrypt(byteValue, false));
         }
         public string RSADecryptProvider(string getValue)
@@ -751,8 +740,7 @@ namespace CryptLib
             System.Security.Cryptography.RSACryptoServiceProvider rsaDecryptor = (System.Security.Cryptography.RSACryptoServiceProvider)cert.PrivateKey;
             byte[] byteValue = Convert.FromBase64String(getValue);
             byte[] decValue = rsaDecryptor.Decrypt(byteValue, false);
-            return new System.Text.UTF8Encoding().GetString(decValue
-                        , 0, decValue.Length);
+            return new UTF8Encoding().GetString(decValue, 0, decValue.Length);
         }
 
     }
@@ -763,11 +751,8 @@ namespace CryptLib
         {
             try
             {
-                string Url = url;
-                StringBuilder sb = new StringBuilder();
-                sb.Append(param);
-                byte[] bytes = System.Text.Encoding.UTF8.GetBytes(sb.ToString());
-                HttpWebRequest req = (HttpWebRequest)WebRequest.Create(Url);
+                byte[] bytes = Encoding.UTF8.GetBytes(param);
+                HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
                 req.Method = "POST";
                 req.ContentType = "application/x-www-form-urlencoded";
                 req.ContentLength = bytes.Length;
