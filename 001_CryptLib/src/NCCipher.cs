@@ -112,8 +112,8 @@ namespace CryptLib
             {
                 _crypt = new AESCryptLib();
             }
-            string strKey = AESCryptLib.SHA256(passwd, 32);
-            string strEncText = _crypt.encrypt(plainText, strKey, "");
+            string strPwKey = AESCryptLib.SHA256(passwd, 32);
+            string strEncText = _crypt.encrypt(plainText, strPwKey, "");
             if ((strEncText == null) || "".Equals(strEncText))
             {
                 throw new Exception("[065] Invalid aesEncrypt");
@@ -127,8 +127,8 @@ namespace CryptLib
             {
                 _crypt = new AESCryptLib();
             }
-            string strKey = AESCryptLib.SHA256(passwd, 32);
-            string strPlain = _crypt.decrypt(encText, strKey, "");
+            string strPwKey = AESCryptLib.SHA256(passwd, 32);
+            string strPlain = _crypt.decrypt(encText, strPwKey, "");
             if ((strPlain == null) || "".Equals(strPlain))
             {
                 throw new Exception("[067] Invalid aesDecrypt");
@@ -230,9 +230,9 @@ namespace CryptLib
             }
 
             string[] retKey = new string[2];
-            string[] KeyIv = _crypt.getKeyIv(encText);
-            string keyIndex = KeyIv[0];
-            string ivIndex = KeyIv[1];
+            string[] keyIv = _crypt.getKeyIv(encText);
+            string keyIndex = keyIv[0];
+            string ivIndex = keyIv[1];
 
             string[] keyniv;
             if (privateCryptMode)
@@ -264,9 +264,9 @@ namespace CryptLib
             }
 
             string[] retKey = new string[2];
-            string[] KeyIv = _crypt.getFileKeyIv(inFilePath);
-            string keyIndex = KeyIv[0];
-            string ivIndex = KeyIv[1];
+            string[] keyIv = _crypt.getFileKeyIv(inFilePath);
+            string keyIndex = keyIv[0];
+            string ivIndex = keyIv[1];
 
             string[] keyniv;
             if (privateCryptMode)
@@ -305,37 +305,37 @@ namespace CryptLib
             {
                 ivVal = new string[keys.Length - 1];
             }
-            string strIdxs = "";
             string strIvs = "";
+            string strIvIdxs = "";
 
             for (int i = 0; i < keys.Length; i++)
             {
-                string[] tmpArr = null;
+                string[] keyEntry = null;
                 if (i == 0)
                 {
-                    tmpArr = keys[i].Split(';');
-                    strKey = tmpArr[0];
-                    strKeyNum = tmpArr[1];
+                    keyEntry = keys[i].Split(';');
+                    strKey = keyEntry[0];
+                    strKeyNum = keyEntry[1];
                 }
                 else
                 {
                     ivVal[i - 1] = keys[i];
-                    string[] tArr = keys[i].Split(';');
-                    if (!("".Equals(strIdxs)))
-                    {
-                        strIdxs = strIdxs + ",";
-                    }
+                    string[] ivEntry = keys[i].Split(';');
                     if (!("".Equals(strIvs)))
                     {
                         strIvs = strIvs + ",";
                     }
-                    strIdxs = strIdxs + tArr[0];
-                    strIvs = strIvs + tArr[1];
+                    if (!("".Equals(strIvIdxs)))
+                    {
+                        strIvIdxs = strIvIdxs + ",";
+                    }
+                    strIvs = strIvs + ivEntry[0];
+                    strIvIdxs = strIvIdxs + ivEntry[1];
                 }
             }
             if (isValidCheck)
             {
-                isValidKey(strKey, strKeyNum, strIdxs, strIvs);
+                isValidKey(strKey, strKeyNum, strIvs, strIvIdxs);
             }
         }
 
@@ -463,17 +463,17 @@ namespace CryptLib
             encCertPassword = HttpUtility.UrlEncode(encCertPassword);
             WebRequestLib reqlib = new WebRequestLib();
             string result = reqlib.sendPost(loginFirstUrl, "userId=" + userId + "&password=" + encPasword + "&certPassword=" + encCertPassword, "");
-            string[] temp = result.Split(';');
-            if (temp.Length == 2)
+            string[] resultParts = result.Split(';');
+            if (resultParts.Length == 2)
             {
-                if ("ok".Equals(temp[0]))
+                if ("ok".Equals(resultParts[0]))
                 {
-                    strSessionId = temp[1];
+                    strSessionId = resultParts[1];
                 }
                 else
                 {
                     strSessionId = "";
-                    throw new Exception(temp[1]);
+                    throw new Exception(resultParts[1]);
                 }
             }
             else
@@ -490,17 +490,17 @@ namespace CryptLib
             password = HttpUtility.UrlEncode(password);
             WebRequestLib reqlib = new WebRequestLib();
             string result = reqlib.sendPost(loginCertUrl, "userId=" + userId + "&password=" + password, "");
-            string[] temp = result.Split(';');
-            if (temp.Length == 2)
+            string[] resultParts = result.Split(';');
+            if (resultParts.Length == 2)
             {
-                if ("ok".Equals(temp[0]))
+                if ("ok".Equals(resultParts[0]))
                 {
-                    strSessionId = temp[1];
+                    strSessionId = resultParts[1];
                 }
                 else
                 {
                     strSessionId = "";
-                    throw new Exception("[070] invalid login reason : " + temp[1]);
+                    throw new Exception("[070] invalid login reason : " + resultParts[1]);
                 }
             }
             else
@@ -522,8 +522,8 @@ namespace CryptLib
             string result = reqlib.sendPost(PkkeyUrl, "sid=" + sid, path + ".tmp");
             if ("ok".Equals(result))
             {
-                string strKey = AESCryptLib.SHA256(strCertPassword, 32);
-                _crypt.decryptFile(path + ".tmp", path, strKey, "");
+                string strPwKey = AESCryptLib.SHA256(strCertPassword, 32);
+                _crypt.decryptFile(path + ".tmp", path, strPwKey, "");
                 return result;
             }
             else
@@ -554,8 +554,8 @@ namespace CryptLib
             cr = HttpUtility.UrlEncode(cr);            
             WebRequestLib reqlib = new WebRequestLib();
             string result = reqlib.sendPost(PkAesKeyUrl, "sid=" + sid + "&CR=" + cr, "");
-            string[] temp = result.Split(';');
-            if ((temp.Length != 0) && ("ok".Equals(temp[0])))
+            string[] resultParts = result.Split(';');
+            if ((resultParts.Length != 0) && ("ok".Equals(resultParts[0])))
             {
                 string[] keyArr = (result.Replace("ok;", "")).Split(',');
                 if (ivVal != null)
@@ -573,9 +573,9 @@ namespace CryptLib
                 {
                     if (i == 0)
                     {
-                        string[] tmpArr = keyArr[i].Split(';');
-                        strKey = tmpArr[0];
-                        strKeyNum = tmpArr[1];
+                        string[] keyEntry = keyArr[i].Split(';');
+                        strKey = keyEntry[0];
+                        strKeyNum = keyEntry[1];
                         RSACryptLib rsaAlg = new RSACryptLib(privateKeyPath, strCertPassword);
                         strKey = rsaAlg.RSADecryptProvider(strKey);
                     }
@@ -592,35 +592,35 @@ namespace CryptLib
         // AES key Index
         public string[] getIndexKey(string sid, string keyIndex, string ivIndex)
         {
-            string tmpStr = "";
+            string ivIndexParam = "";
             try
             {
                 if (ivIndex.IndexOf(",") > 0)
                 {
-                    tmpStr = "&ivIndex=" + HttpUtility.UrlEncode(ivIndex);
+                    ivIndexParam = "&ivIndex=" + HttpUtility.UrlEncode(ivIndex);
                 }
                 else if ((ivIndex != null) && !("".Equals(ivIndex)))
                 {
                     if (Convert.ToInt32(ivIndex) < 0)
                     {
-                        tmpStr = "";
+                        ivIndexParam = "";
                     }
                     else
                     {
-                        tmpStr = "&ivIndex=" + HttpUtility.UrlEncode(ivIndex);
+                        ivIndexParam = "&ivIndex=" + HttpUtility.UrlEncode(ivIndex);
                     }
                 }
             }
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
-                tmpStr = "";
+                ivIndexParam = "";
             }
             string[] retKey = null;
             sid = HttpUtility.UrlEncode(sid);            
             keyIndex = HttpUtility.UrlEncode(keyIndex);
             WebRequestLib reqlib = new WebRequestLib();
-            string[] result = reqlib.sendPost(AesOnekeyUrl, "sid=" + sid + "&keyIndex=" + keyIndex + tmpStr, "").Split(';');
+            string[] result = reqlib.sendPost(AesOnekeyUrl, "sid=" + sid + "&keyIndex=" + keyIndex + ivIndexParam, "").Split(';');
             if ((result.Length != 0) && ("ok".Equals(result[0])))
             {
                 _crypt = new AESCryptLib();
@@ -647,28 +647,28 @@ namespace CryptLib
         //同Pkencrypey金鑰與IV向量
         public string[] getPkIndexKey(string sid, string keyIndex, string ivIndex)
         {
-            string tmpStr = "";
+            string ivIndexParam = "";
             try
             {
                 if (Convert.ToInt32(ivIndex) < 0)
                 {
-                    tmpStr = "";
+                    ivIndexParam = "";
                 }
                 else
                 {
-                    tmpStr = "&ivIndex=" + HttpUtility.UrlEncode(ivIndex);
+                    ivIndexParam = "&ivIndex=" + HttpUtility.UrlEncode(ivIndex);
                 }
             }
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
-                tmpStr = "";
+                ivIndexParam = "";
             }
             sid = HttpUtility.UrlEncode(sid);
             keyIndex = HttpUtility.UrlEncode(keyIndex);
             string[] retKey = new string[2];
             WebRequestLib reqlib = new WebRequestLib();
-            string[] result = reqlib.sendPost(PkAesOnekeyUrl, "sid=" + sid + "&keyIndex=" + keyIndex + tmpStr, "").Split(';');
+            string[] result = reqlib.sendPost(PkAesOnekeyUrl, "sid=" + sid + "&keyIndex=" + keyIndex + ivIndexParam, "").Split(';');
             if ((result.Length != 0) && ("ok".Equals(result[0])))
             {
                 RSACryptLib rsaAlg = new RSACryptLib(privateKeyPath, strCertPassword);
@@ -786,9 +786,9 @@ namespace CryptLib
                     return line;
                 }
             }
-            catch (Exception sa)
+            catch (Exception e)
             {
-                Console.WriteLine(sa.Message);
+                Console.WriteLine(e.Message);
                 throw new Exception("[072] Network Exception");
             }
         }
