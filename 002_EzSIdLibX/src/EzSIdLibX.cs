@@ -155,7 +155,7 @@ namespace EzSIdLibX
     /// ComImport with this Guid creates the component by its class id through COM. The type library
     /// flags mark it as creatable and as a control.
     /// </summary>
-    [Guid("4BE23811-4133-4803-8550-353D163C3111"), TypeLibType(TypeLibTypeFlags.FCanCreate | TypeLibTypeFlags.FControl), ComSourceInterfaces("EzSIdLibX.IEzSIdLibFEvents\x0\0"), ClassInterface(ClassInterfaceType.None), ComImport]
+    [Guid("4BE23811-4133-4803-8550-353D163C3111"), TypeLibType(TypeLibTypeFlags.FCanCreate | TypeLibTypeFlags.FControl), ComSourceInterfaces("EzSIdLibX.IEzSIdLibFEvents\0\0"), ClassInterface(ClassInterfaceType.None), ComImport]
     public class EzSIdLibFClass : IEzSIdLibF, EzSIdLibF, IEzSIdLibFEvents_Event
     {
         /// <summary>

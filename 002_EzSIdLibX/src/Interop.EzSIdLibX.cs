@@ -10,8 +10,8 @@ namespace EzSIdLibX {
     /// the runtime cannot route events to the sink.
     /// </summary>
     [Guid("E9891E56-622C-4407-B1F1-49F0537A69CF")]
-    [TypeLibType(4096)]
-    [InterfaceType(2)]
+    [TypeLibType(TypeLibTypeFlags.FDispatchable)]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport()]
     public interface IEzSIdLibFEvents {
 
@@ -105,7 +105,7 @@ namespace EzSIdLibX {
     /// event provider named here, which it creates with the control's runtime callable wrapper.
     /// </summary>
     [ComEventInterface(typeof(IEzSIdLibFEvents), typeof(IEzSIdLibFEvents_EventProvider))]
-    [TypeLibType(16)]
+    [TypeLibType(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public interface IEzSIdLibFEvents_Event {
         event IEzSIdLibFEvents_OnActivateEventHandler OnActivate;
